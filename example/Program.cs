@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class Program
 {
-    // Reads lines of "FRAMES, INPUT, INPUT, ..." to the end of standard input; prints the player after each.
+    // Reads lines of "FRAMES, INPUT, ..." and prints the player after each.
     public static void Main()
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;

@@ -72,7 +72,9 @@ public class Move : MonoBehaviour
         // Anything falling below y = -50 is put back at (0, 5, 0) with its fall speed kept.
         if(controller.transform.position.y < -50f)
         {
+            controller.enabled = false;
             controller.transform.position = new Vector3(0f, 5f, 0f);
+            controller.enabled = true;
         }
         
     }

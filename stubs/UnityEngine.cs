@@ -1,5 +1,4 @@
-// A plain stand-in for the parts of Unity that src/ calls, plus the few that example/ needs to lay out a
-// scene and feed it frames. It is not the engine: no rendering, no real physics beyond boxes.
+// A plain stand-in for the parts of Unity that src/ and example/ call; not the engine: no rendering, only boxes.
 using System;
 using System.Collections.Generic;
 
@@ -142,16 +141,18 @@ namespace UnityEngine
         }
     }
 
-    // Moves its transform, standing it on the top of any box that its bottom would sink into from above.
+    // Moves from where it last left its transform (read again on enabling), standing it on boxes it falls into.
     public class CharacterController : Component
     {
+        private Vector3? at;
+        public bool enabled { set => at = null; }
         public float height = 2f;
         public float stepOffset;
         public Vector3 velocity;
 
         public void Move(Vector3 motion)
         {
-            Vector3 start = transform.position;
+            Vector3 start = at ?? transform.position;
             Vector3 end = start + motion;
             float halfHeight = height / 2f * transform.localScale.y;
             foreach (BoxCollider box in Physics.colliders)
@@ -164,6 +165,7 @@ namespace UnityEngine
                 }
             }
             transform.position = end;
+            at = end;
             velocity = (end - start) * (1f / Time.deltaTime);
         }
     }

@@ -96,7 +96,7 @@ public class ScriptTests
         }
     }
 
-    // Presses Jump, returns how far the player rose in the next frames, then waits until it falls.
+    // Presses Jump; returns the rise over the next frames, then waits for the fall.
     private static float JumpRise(Scene scene)
     {
         float before = scene.player.position.y;
