@@ -90,6 +90,10 @@ public class Move : MonoBehaviour
             // second.
             slideTime = 10f;
         }
+        else if(slideTime > 0)
+        {
+            speedMult = 0;
+        }
         else if(isGrounded && Input.GetButton("Crouch") || slideEndCrouch)
         {
             state = MovementState.crouching;

@@ -51,13 +51,13 @@ public class ScriptTests
     public void SlideOutrunsSprintThenCrouchesUntilSprintIsPressed()
     {
         Scene sprint = new Scene();
-        sprint.Run(40, "Sprint", "Vertical=1");
+        sprint.Run(27, "Sprint", "Vertical=1");
         Scene scene = new Scene();
         scene.Run(10, "Sprint", "Vertical=1");
         scene.Run(1, "Sprint", "Crouch", "Vertical=1");
         Assert.Equal(Move.MovementState.sliding, scene.move.state);
         Assert.Equal(0.5f, scene.player.localScale.y);
-        scene.Run(29, "Sprint", "Crouch", "Vertical=1");
+        scene.Run(16, "Sprint", "Crouch", "Vertical=1");
         Assert.True(scene.player.position.z > sprint.player.position.z + 1f);
 
         scene.Run(5);
